@@ -1,0 +1,203 @@
+// Stand-in for the camera maker's SDK, which can't be had here. It reads its own .owi layout
+// (little-endian): "OWI1", int32 width, int32 height, 7 x int16 date-time of the first frame
+// (year, month, day, hour, minute, second, millisecond), then frames to the end of the file,
+// each a uint64 time offset in ms (rising) and width x height uint16 raw values, row by row.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+
+namespace OWLIFT
+{
+    // Form1 casts its own values: 42 is linear AGC.
+    public enum OwDecodeType { }
+
+    public class OwException : Exception
+    {
+        public OwException(string message) : base(message) { }
+    }
+
+    public struct OwDateTime
+    {
+        public int year, month, day, hour, minute, second, millisecond;
+
+        internal OwDateTime(DateTime t)
+        {
+            year = t.Year; month = t.Month; day = t.Day;
+            hour = t.Hour; minute = t.Minute; second = t.Second; millisecond = t.Millisecond;
+        }
+    }
+
+    public class OwDev
+    {
+        readonly Action<byte[]> m_capture;
+        readonly Action m_endNotify;
+        readonly List<ulong> m_offsets = new List<ulong>();
+        readonly List<byte[]> m_frames = new List<byte[]>();
+        readonly DateTime m_headDateTime;
+        readonly object m_sync = new object();
+        Thread m_thread;
+        int m_next;         // index of the next frame to deliver
+        bool m_seeked;      // deliver m_next at once
+        bool m_paused;
+        bool m_stop;
+
+        public int FrameWidth { get; private set; }
+        public int FrameHeight { get; private set; }
+        public ulong FileHeadTimeOffset { get { return m_offsets[0]; } }
+        public ulong FileTimeLength { get { return m_offsets[m_offsets.Count - 1]; } }
+        public OwDateTime FileHeadDateTime { get { return new OwDateTime(m_headDateTime); } }
+        public ulong FileCurrentTimeOffset { get; private set; }
+        public OwDateTime FileCurrentLocalDateTime
+        {
+            get { return new OwDateTime(m_headDateTime.AddMilliseconds(FileCurrentTimeOffset - FileHeadTimeOffset)); }
+        }
+        public double FileReadSpeed { get; set; } = 1;
+        public bool TimeBasedAGC { get; set; }
+
+        OwDev(BinaryReader r, Action<byte[]> capture, Action endNotify)
+        {
+            m_capture = capture;
+            m_endNotify = endNotify;
+            if (Encoding.ASCII.GetString(r.ReadBytes(4)) != "OWI1") throw new OwException("Not an OWI file");
+            FrameWidth = r.ReadInt32();
+            FrameHeight = r.ReadInt32();
+            if (FrameWidth <= 0 || FrameHeight <= 0) throw new OwException("Bad frame size");
+            var t = new short[7];
+            for (int i = 0; i < t.Length; i++) t[i] = r.ReadInt16();
+            m_headDateTime = new DateTime(t[0], t[1], t[2], t[3], t[4], t[5], t[6]);
+
+            int size = FrameWidth * FrameHeight * 2;
+            while (r.BaseStream.Position < r.BaseStream.Length)
+            {
+                m_offsets.Add(r.ReadUInt64());
+                byte[] raw = r.ReadBytes(size);
+                if (raw.Length < size) throw new OwException("Cut-off frame");
+                m_frames.Add(raw);
+            }
+            if (m_frames.Count == 0) throw new OwException("No frame");
+            FileCurrentTimeOffset = FileHeadTimeOffset;
+        }
+
+        public static OwDev FileReadSetup(string path, Action<byte[]> capture, Action endNotify)
+        {
+            try
+            {
+                using (var r = new BinaryReader(File.OpenRead(path)))
+                {
+                    return new OwDev(r, capture, endNotify);
+                }
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException)
+            {
+                throw new OwException("Cannot read " + path + ": " + e.Message);
+            }
+        }
+
+        public void CaptureStart()
+        {
+            m_seeked = true;
+            m_thread = new Thread(Run) { IsBackground = true };
+            m_thread.Start();
+        }
+
+        // Delivers the frames in turn, each after its offset difference divided by the speed.
+        void Run()
+        {
+            var clock = Stopwatch.StartNew();
+            long last = 0;  // when the last frame was delivered
+            while (true)
+            {
+                byte[] frame;
+                bool end;
+                lock (m_sync)
+                {
+                    if (m_stop) return;
+                    if (m_paused || m_next == m_frames.Count)
+                    {
+                        Monitor.Wait(m_sync);
+                        last = clock.ElapsedMilliseconds;
+                        continue;
+                    }
+                    if (!m_seeked)
+                    {
+                        long wait = last + (long)((m_offsets[m_next] - m_offsets[m_next - 1]) / FileReadSpeed)
+                                    - clock.ElapsedMilliseconds;
+                        if (wait > 0)
+                        {
+                            Monitor.Wait(m_sync, (int)wait);
+                            continue;
+                        }
+                    }
+                    m_seeked = false;
+                    frame = m_frames[m_next];
+                    FileCurrentTimeOffset = m_offsets[m_next++];
+                    end = m_next == m_frames.Count;
+                    last = clock.ElapsedMilliseconds;
+                }
+                m_capture(frame);
+                if (end) m_endNotify();
+            }
+        }
+
+        public void FileReadPause()
+        {
+            lock (m_sync) { m_paused = true; Monitor.Pulse(m_sync); }
+        }
+
+        public void FileReadResume()
+        {
+            lock (m_sync) { m_paused = false; Monitor.Pulse(m_sync); }
+        }
+
+        public void FileReadSeek(ulong ms)
+        {
+            if (ms > FileTimeLength) throw new OwException("Seek past the end");
+            lock (m_sync)
+            {
+                m_next = m_offsets.FindIndex(o => o >= ms);
+                m_seeked = true;
+                Monitor.Pulse(m_sync);
+            }
+        }
+
+        public void CaptureStop()
+        {
+            lock (m_sync) { m_stop = true; Monitor.Pulse(m_sync); }
+            if (m_thread != null) m_thread.Join();
+        }
+
+        public void FileTimeBasedAGCSetup(bool high, uint interval, ulong margin, ulong position)
+        {
+            throw new OwException("Time-based AGC is not supported yet");
+        }
+
+        // Maps the frame's lowest..highest raw value onto 0..255, three equal bytes a pixel.
+        public void Decode(byte[] raw, byte[] dst, OwDecodeType type)
+        {
+            int n = FrameWidth * FrameHeight;
+            if (raw.Length != n * 2 || dst.Length != n * 3) throw new OwException("Buffer size does not fit the frame");
+            if ((int)type != 42) throw new OwException("Unsupported decode type");
+            int low = ushort.MaxValue, high = 0;
+            for (int i = 0; i < n; i++)
+            {
+                int v = raw[i * 2] | raw[i * 2 + 1] << 8;
+                low = Math.Min(low, v);
+                high = Math.Max(high, v);
+            }
+            for (int i = 0; i < n; i++)
+            {
+                int v = raw[i * 2] | raw[i * 2 + 1] << 8;
+                byte g = high == low ? (byte)0 : (byte)((v - low) * 255 / (high - low));
+                dst[i * 3] = dst[i * 3 + 1] = dst[i * 3 + 2] = g;
+            }
+        }
+
+        // Ends the decode of a frame; this stand-in holds nothing to release.
+        public void FinishDecode()
+        {
+        }
+    }
+}
