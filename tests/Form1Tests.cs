@@ -247,5 +247,41 @@ namespace OWLIFTReadCS.Tests
             Pump(300);
             Assert.Equal(last, dev.FileCurrentTimeOffset);
         }
+
+        [Fact]
+        public void UncheckingLinearDecodesTheNextFrameThroughTheSquareRoot()
+        {
+            Open(WriteOwi(41, 100, k => new ushort[] { 10, 61, 265, 265 }));
+            WaitFor(() => Decoded[3] == 51, "a linear frame");
+            Assert.Equal(new byte[] { 0, 0, 0, 51, 51, 51, 255, 255, 255 }, Decoded.Take(9));
+            Get<CheckBox>("checkLinearAGC").Checked = false;
+            WaitFor(() => Decoded[3] == 114, "a nonlinear frame: 255 x sqrt(0.2)");
+            Assert.Equal(new byte[] { 0, 0, 0, 114, 114, 114, 255, 255, 255 }, Decoded.Take(9));
+        }
+
+        [Fact]
+        public void TimeBasedAgcRefusesAFileUnderFiveMinutes()
+        {
+            Get<CheckBox>("checkTAGC").Checked = true;
+            Assert.Equal("Too short file", Open(WriteOwi(41, 100, Grey)));
+            Pump(300);
+            Assert.All(Decoded, b => Assert.Equal(0, b));
+            Assert.Equal("", Get<Label>("labelTimePos").Text);
+            Assert.False(Get<Button>("buttonPause").Enabled);
+        }
+
+        [Fact]
+        public void TimeBasedAgcDecodesTheFirstFrameAgainstTheLateFramesRange()
+        {
+            // Frames every 30 s to 421000 ms: Form1 looks from 61000 to 361000 ms, one frame a
+            // minute, so only the even frames 2..12 count; the others would widen the range.
+            Get<CheckBox>("checkTAGC").Checked = true;
+            Assert.Null(Open(WriteOwi(15, 30000, k =>
+                k == 0 ? new ushort[] { 100, 200, 150, 150 }
+                : k % 2 == 0 && k <= 12 ? new ushort[] { 0, 1000, 500, 500 }
+                : new ushort[] { 0, 2000, 1000, 1000 })));
+            WaitFor(() => Decoded[3] != 0, "the first frame");
+            Assert.Equal(new byte[] { 25, 51, 38, 38 }, Enumerable.Range(0, 4).Select(i => Decoded[i * 3]));
+        }
     }
 }

@@ -11,7 +11,7 @@ using System.Threading;
 
 namespace OWLIFT
 {
-    // Form1 casts its own values: 42 is linear AGC.
+    // Form1 casts its own values: 42 is linear AGC, 41 nonlinear.
     public enum OwDecodeType { }
 
     public class OwException : Exception
@@ -43,6 +43,7 @@ namespace OWLIFT
         bool m_seeked;      // deliver m_next at once
         bool m_paused;
         bool m_stop;
+        int m_agcLow = -1, m_agcHigh = -1;  // the time-based AGC range, once set up
 
         public int FrameWidth { get; private set; }
         public int FrameHeight { get; private set; }
@@ -169,28 +170,58 @@ namespace OWLIFT
             if (m_thread != null) m_thread.Join();
         }
 
+        // Fixes one end of the time-based AGC range: the highest (or lowest) raw value of the frames
+        // from position - margin to position, at most one frame per interval seconds.
         public void FileTimeBasedAGCSetup(bool high, uint interval, ulong margin, ulong position)
         {
-            throw new OwException("Time-based AGC is not supported yet");
+            ulong from = position > margin ? position - margin : 0;
+            int low = ushort.MaxValue, top = 0;
+            ulong? taken = null;
+            for (int k = 0; k < m_frames.Count; k++)
+            {
+                ulong o = m_offsets[k];
+                if (o < from || o > position || o < taken + interval * 1000UL) continue;
+                taken = o;
+                Range(m_frames[k], ref low, ref top);
+            }
+            if (taken == null) return;
+            if (high) m_agcHigh = top; else m_agcLow = low;
         }
 
-        // Maps the frame's lowest..highest raw value onto 0..255, three equal bytes a pixel.
+        static int Raw(byte[] raw, int i)
+        {
+            return raw[i * 2] | raw[i * 2 + 1] << 8;
+        }
+
+        static void Range(byte[] raw, ref int low, ref int high)
+        {
+            for (int i = 0; i < raw.Length / 2; i++)
+            {
+                low = Math.Min(low, Raw(raw, i));
+                high = Math.Max(high, Raw(raw, i));
+            }
+        }
+
+        // Maps the frame's lowest..highest raw value (or the time-based AGC range) onto 0..255,
+        // linearly for type 42 and through a square root for type 41; three equal bytes a pixel.
         public void Decode(byte[] raw, byte[] dst, OwDecodeType type)
         {
             int n = FrameWidth * FrameHeight;
             if (raw.Length != n * 2 || dst.Length != n * 3) throw new OwException("Buffer size does not fit the frame");
-            if ((int)type != 42) throw new OwException("Unsupported decode type");
-            int low = ushort.MaxValue, high = 0;
-            for (int i = 0; i < n; i++)
+            if ((int)type != 41 && (int)type != 42) throw new OwException("Unsupported decode type");
+            int low = m_agcLow, high = m_agcHigh;
+            if (!TimeBasedAGC || low < 0 || high < 0)
             {
-                int v = raw[i * 2] | raw[i * 2 + 1] << 8;
-                low = Math.Min(low, v);
-                high = Math.Max(high, v);
+                low = ushort.MaxValue;
+                high = 0;
+                Range(raw, ref low, ref high);
             }
             for (int i = 0; i < n; i++)
             {
-                int v = raw[i * 2] | raw[i * 2 + 1] << 8;
-                byte g = high == low ? (byte)0 : (byte)((v - low) * 255 / (high - low));
+                int v = Math.Min(Math.Max(Raw(raw, i), low), high) - low;
+                byte g = 0;
+                if (high > low && (int)type == 42) g = (byte)(v * 255 / (high - low));
+                if (high > low && (int)type == 41) g = (byte)(255 * Math.Sqrt((double)v / (high - low)));
                 dst[i * 3] = dst[i * 3 + 1] = dst[i * 3 + 2] = g;
             }
         }
