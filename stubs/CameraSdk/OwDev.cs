@@ -180,7 +180,7 @@ namespace OWLIFT
             for (int k = 0; k < m_frames.Count; k++)
             {
                 ulong o = m_offsets[k];
-                if (o < from || o > position || o < taken + interval * 1000UL) continue;
+                if (o < from || o > position || (taken != null && o < taken + interval * 1000UL)) continue;
                 taken = o;
                 Range(m_frames[k], ref low, ref top);
             }
