@@ -76,11 +76,7 @@ namespace OWLIFTReadCS.Tests
         static void Pump(int ms)
         {
             var sw = Stopwatch.StartNew();
-            while (sw.ElapsedMilliseconds < ms)
-            {
-                Application.DoEvents();
-                Thread.Sleep(5);
-            }
+            WaitFor(() => sw.ElapsedMilliseconds >= ms, ms + " ms");
         }
 
         static void WaitFor(Func<bool> done, string what)
