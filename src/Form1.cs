@@ -137,6 +137,8 @@ namespace OWLIFTReadCS
 			}
 			catch (Exception me)
 			{
+				// Stops and drops a device that was opened before a later step failed.
+				Release();
 				MessageBox.Show(me.Message, "Error", MessageBoxButtons.OK);
 			}
         }
@@ -209,27 +211,40 @@ namespace OWLIFTReadCS
 			// Only reached when Decode succeeded.
 			m_owDev.FinishDecode();
 
-            Bitmap bmp;
+            // bmp reads m_decodeBuf in place, so it is drawn while the buffer is still pinned.
 			fixed (void* decoded = m_decodeBuf)
+			using (Bitmap bmp = new Bitmap(w, h, w * 3, PixelFormat.Format24bppRgb, new IntPtr(decoded)))
 			{
-				bmp = new Bitmap(w, h, w * 3, PixelFormat.Format24bppRgb, new IntPtr(decoded));
-			}
-
-			try
-			{
-				// Form1_SizeChanged replaces m_prevBmp under the same lock, so drawing never
-				// overlaps the swap.
-				lock (m_lock)
+				try
 				{
-					// client サイズが小さくならないように常時 bmpBuf -> bmp への変換を行う
-					Graphics.FromImage(m_prevBmp)
-						.DrawImage(bmp, 0, 0, picBoxPreview.Width, picBoxPreview.Height);
-					picBoxPreview.Image = m_prevBmp;
+					Bitmap shown;
+					// Form1_SizeChanged replaces m_prevBmp under the same lock, so drawing never
+					// overlaps the swap.
+					lock (m_lock)
+					{
+						// client サイズが小さくならないように常時 bmpBuf -> bmp への変換を行う
+						using (Graphics g = Graphics.FromImage(m_prevBmp))
+						{
+							g.DrawImage(bmp, 0, 0, picBoxPreview.Width, picBoxPreview.Height);
+						}
+						// The picture box is given a copy, so the UI thread never paints the bitmap
+						// that the next frame is drawn into.
+						shown = new Bitmap(m_prevBmp);
+					}
+					if (!m_closing)
+					{
+						BeginInvoke(new MethodInvoker(() =>
+						{
+							Image old = picBoxPreview.Image;
+							picBoxPreview.Image = shown;
+							if (old != null) old.Dispose();
+						}));
+					}
 				}
-			}
-			catch (Exception)
-			{
-				return;
+				catch (Exception)
+				{
+					return;
+				}
 			}
 
             // No UI updates are posted once closing has begun or controls are disposed. None are
@@ -363,6 +378,7 @@ namespace OWLIFTReadCS
 				trackBar.Bounds = trRect;
 
 				// BitmapをリサイズされたPictureBoxの大きさに合わせて作り直す
+				if (m_prevBmp != null) m_prevBmp.Dispose();
 				m_prevBmp = new Bitmap(pbRect.Width, pbRect.Height);
 			}
 		}

@@ -155,6 +155,8 @@ namespace OWLIFTReadCS.Tests
             WaitFor(() => bar.Value == 3000, "the last frame");
             Assert.Equal("0:00:03", Get<Label>("labelTimePos").Text);
             Assert.Equal("2024-05-06 07:08:11.010", Get<Label>("labelDateTime").Text);
+            Image shown = Get<PictureBox>("picBoxPreview").Image;
+            Assert.True(shown != null && shown != Get<Bitmap>("m_prevBmp"), "the preview paints its own copy");
         }
 
         [Fact]
