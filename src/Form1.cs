@@ -110,13 +110,13 @@ namespace OWLIFTReadCS
 					// margin, and this check also keeps the ulong subtraction below from wrapping.
 					if (m_fileTimeLength < 300 * 1000) throw new Exception("Too short file");
 
-					uint i = 60;
+					uint interval = 60;
 					ulong margin = 300 * 1000;	// 5 min
                     // For a 600000 ms file, bright is 540000.
                     ulong bright = m_fileTimeLength - 60 * 1000;	// 60 sec (offset from EOF)
 
-                    m_owDev.FileTimeBasedAGCSetup(true, i, margin, bright);
-                    m_owDev.FileTimeBasedAGCSetup(false, i, margin, bright);
+                    m_owDev.FileTimeBasedAGCSetup(true, interval, margin, bright);
+                    m_owDev.FileTimeBasedAGCSetup(false, interval, margin, bright);
                     m_owDev.TimeBasedAGC = true;
                 }
 
